@@ -196,8 +196,8 @@ public class MovableAccessories : MonoBehaviour
     }
 
     /// <summary>
-    /// Prefabs are cleared first so a slot whose item was removed ends up empty rather than keeping
-    /// the old one.
+    /// Prefabs are cleared and hidden parts shown first so a slot whose item was removed ends up
+    /// empty rather than keeping the old one, and no part stays hidden by a hat taken off.
     /// </summary>
     public void GetData()
     {
@@ -205,6 +205,13 @@ public class MovableAccessories : MonoBehaviour
         faceSpot.Prefab = null;
         handLeftSpot.Prefab = null;
         handRightSpot.Prefab = null;
+        for (int i = 0; i < headSpot.objToHide.Length; i++)
+        {
+            if (headSpot.objToHide[i] != null)
+            {
+                headSpot.objToHide[i].SetActive(true);
+            }
+        }
 
         var characterSave = SaveManager.Instance.GetCharacter(thisCharacter);
         HatId hatId = HatId.None;
@@ -227,7 +234,7 @@ public class MovableAccessories : MonoBehaviour
         {
             var ha = AccesoriesDatabase.Instance.GetHat(hatId);
             headSpot.Prefab = ha.Prefab;
-            // Hidden parts are never re-enabled here, so they stay hidden after the hat changes.
+            // The parts shown above are hidden again only while the hat asks for it.
             if (ha.hideCharaterParts)
             {
                 for (int i = 0; i < headSpot.objToHide.Length; i++)
@@ -406,14 +413,15 @@ public class MovableAccessories : MonoBehaviour
                 // lookup below throws.
                 accessoriesList[i].accHelper = accessoriesList[i].instancedObject.GetComponent<AccessoryColorHelper>();
 
+                accessoriesList[i].movableChilds.Clear();
                 if (accessoriesList[i].accHelper.movables.Count > 0)
                 {
                     for (int j = 0; j < accessoriesList[i].accHelper.movables.Count; j++)
                     {
                         if (accessoriesList[i].accHelper.movables[j] != null)
                         {
-                            // Records each child's rest position before any bounce; children are
-                            // appended to movableChilds, which is not cleared here.
+                            // Records each child's rest position before any bounce; movableChilds,
+                            // cleared above, holds only this item's children.
                             accessoriesList[i].accHelper.movables[j].origPos =
                                 accessoriesList[i].accHelper.movables[j].obj.transform.localPosition;
 
@@ -485,8 +493,8 @@ public class MovableAccessories : MonoBehaviour
                     {
                         item.movableChilds[j].origPos = item.movableChilds[j].obj.transform.localPosition;
                         // Children move along their own right axis, reversed for the left hand so
-                        // both hands swing outward, with a distance drawn from YRange.
-                        item.movableChilds[j].newPos = item.movableChilds[j].obj.transform.InverseTransformVector(item == handLeftSpot ?
+                        // both hands swing outward from rest, with a distance drawn from YRange.
+                        item.movableChilds[j].newPos = item.movableChilds[j].origPos + item.movableChilds[j].obj.transform.InverseTransformVector(item == handLeftSpot ?
                      -item.movableChilds[j].obj.transform.right : item.movableChilds[j].obj.transform.right) * UnityEngine.Random.Range(item.YRange.x, item.YRange.y);
                     }
                 }

@@ -19,9 +19,11 @@ public class BounceTests
         Accessories hand = character.handRightSpot;
         Vector3 rest = hand.Spot.transform.localPosition;
         Transform part = hand.movableChilds[0].obj.transform;
+        part.localPosition = new Vector3(0, 0.5f, 0);
         Vector3 partRest = part.localPosition;
 
         character.Triggered();
+        Assert.InRange(Vector3.Distance(hand.movableChilds[0].newPos, partRest), 0.12f, 0.26f);
         Vector3 offset = hand.newPos - rest;
         Assert.InRange(offset.x, 0.05f, 0.1f);
         Assert.InRange(offset.y, 0.1f, 0.2f);

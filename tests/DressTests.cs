@@ -56,6 +56,8 @@ public class DressTests
 
         Assert.True(oldHat == null);
         Assert.Equal("Hat2(Clone)", character.headSpot.Spot.transform.Cast<Transform>().Single().gameObject.name);
+        Assert.Same(character.headSpot.instancedObject.transform, character.headSpot.movableChilds.Single().obj.transform.parent);
+        Assert.True(character.headSpot.objToHide[0].activeSelf);
         Assert.True(character.handRightSpot.instancedObject == null);
         Assert.Empty(character.handRightSpot.Spot.transform.Cast<Transform>());
     }
