@@ -245,7 +245,7 @@ public class MovableAccessories : MonoBehaviour
                     }
                 }
             }
-            Oktojal(headSpot.Prefab, AccesoryType.Hat, hatId);
+            AlignSpot(headSpot.Prefab, AccesoryType.Hat, hatId);
         }
 
         if (handId != HandId.None)
@@ -254,11 +254,11 @@ public class MovableAccessories : MonoBehaviour
             // object.
             GameObject prefL = AccesoriesDatabase.Instance.GetHand(handId).PrefabLeftHand;
             handLeftSpot.Prefab = prefL;
-            Oktojal(handLeftSpot.Prefab, AccesoryType.Hand, HatId.None, FaceId.None, handId);
+            AlignSpot(handLeftSpot.Prefab, AccesoryType.Hand, HatId.None, FaceId.None, handId);
 
             GameObject prefR = AccesoriesDatabase.Instance.GetHand(handId).PrefabRightHand;
             handRightSpot.Prefab = prefR;
-            Oktojal(handRightSpot.Prefab, AccesoryType.Hand, HatId.None, FaceId.None, handId);
+            AlignSpot(handRightSpot.Prefab, AccesoryType.Hand, HatId.None, FaceId.None, handId);
         }
     }
 
@@ -266,7 +266,7 @@ public class MovableAccessories : MonoBehaviour
     /// Moves the slot's Spot to the position, scale and rotation stored for this character and item
     /// id. Leaves it unchanged if the character has no alignment entry or no group lists the id.
     /// </summary>
-    void Oktojal(GameObject g, AccesoryType accType, HatId hatId = HatId.None, FaceId faceId = FaceId.None, HandId handId = HandId.None)
+    void AlignSpot(GameObject g, AccesoryType accType, HatId hatId = HatId.None, FaceId faceId = FaceId.None, HandId handId = HandId.None)
     {
         var alignmentList = AlignmentDatabase.Instance.entryList;
         AlignmentDatabase.Entry alignment = null;
