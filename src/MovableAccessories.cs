@@ -111,7 +111,7 @@ public class MovableAccessories : MonoBehaviour
     [NonSerialized]
     public bool isSpawnNeededForCharCustomizationSelection;
 
-    private GameObject tP;
+    private GameObject spawnedObject;
 
     /// <summary>
     /// The three accessory bools are reset first so Init can raise only those for slots that
@@ -232,10 +232,10 @@ public class MovableAccessories : MonoBehaviour
 
         if (hatId != HatId.None)
         {
-            var ha = AccesoriesDatabase.Instance.GetHat(hatId);
-            headSpot.Prefab = ha.Prefab;
+            var hat = AccesoriesDatabase.Instance.GetHat(hatId);
+            headSpot.Prefab = hat.Prefab;
             // The parts shown above are hidden again only while the hat asks for it.
-            if (ha.hideCharaterParts)
+            if (hat.hideCharaterParts)
             {
                 for (int i = 0; i < headSpot.objToHide.Length; i++)
                 {
@@ -266,7 +266,7 @@ public class MovableAccessories : MonoBehaviour
     /// Moves the slot's Spot to the position, scale and rotation stored for this character and item
     /// id. Leaves it unchanged if the character has no alignment entry or no group lists the id.
     /// </summary>
-    void AlignSpot(GameObject g, AccesoryType accType, HatId hatId = HatId.None, FaceId faceId = FaceId.None, HandId handId = HandId.None)
+    void AlignSpot(GameObject prefab, AccesoryType accType, HatId hatId = HatId.None, FaceId faceId = FaceId.None, HandId handId = HandId.None)
     {
         var alignmentList = AlignmentDatabase.Instance.entryList;
         AlignmentDatabase.Entry alignment = null;
@@ -382,14 +382,14 @@ public class MovableAccessories : MonoBehaviour
                     accessoriesList[i].Spot = accessoriesList[i].Prefab;
                 }
 
-                tP = Instantiate(accessoriesList[i].Prefab, accessoriesList[i].Spot.transform, false);
-                tP.transform.localPosition = Vector3.zero;
-                tP.transform.localRotation = Quaternion.Euler(0, 0, 0);
-                objectList.Add(tP);
+                spawnedObject = Instantiate(accessoriesList[i].Prefab, accessoriesList[i].Spot.transform, false);
+                spawnedObject.transform.localPosition = Vector3.zero;
+                spawnedObject.transform.localRotation = Quaternion.Euler(0, 0, 0);
+                objectList.Add(spawnedObject);
 
                 // A freshly instantiated object always differs from the stored one, so the put-on
                 // animation plays every time an item is placed.
-                if (accessoriesList[i].instancedObject == null || accessoriesList[i].instancedObject != tP)
+                if (accessoriesList[i].instancedObject == null || accessoriesList[i].instancedObject != spawnedObject)
                 {
                     if (accessoriesList[i] == handLeftSpot || accessoriesList[i] == handRightSpot)
                     {
@@ -408,7 +408,7 @@ public class MovableAccessories : MonoBehaviour
                     }
                 }
 
-                accessoriesList[i].instancedObject = tP;
+                accessoriesList[i].instancedObject = spawnedObject;
                 // Every accessory prefab needs an AccessoryColorHelper; without one the movables
                 // lookup below throws.
                 accessoriesList[i].accHelper = accessoriesList[i].instancedObject.GetComponent<AccessoryColorHelper>();
@@ -435,10 +435,10 @@ public class MovableAccessories : MonoBehaviour
                     accessoriesList[i].Spot.transform.localScale = new Vector3(accessoriesList[i].Spot.transform.localScale.x,
                     accessoriesList[i].Spot.transform.localScale.y,
                     accessoriesList[i].Spot.transform.localScale.z);
-                    Quaternion localRot = tP.transform.localRotation;
+                    Quaternion localRot = spawnedObject.transform.localRotation;
                     // Right-hand items lie rotated 90 degrees around z inside the hand.
                     localRot.eulerAngles = new Vector3(0, 0, 90);
-                    tP.transform.localRotation = localRot;
+                    spawnedObject.transform.localRotation = localRot;
                 }
 
                 if (accessoriesList[i] == handLeftSpot)
@@ -446,14 +446,14 @@ public class MovableAccessories : MonoBehaviour
                     accessoriesList[i].Spot.transform.localScale = new Vector3(accessoriesList[i].Spot.transform.localScale.x,
                     accessoriesList[i].Spot.transform.localScale.y,
                     accessoriesList[i].Spot.transform.localScale.z);
-                    Quaternion localRot = tP.transform.localRotation;
+                    Quaternion localRot = spawnedObject.transform.localRotation;
                     // A shared prefab for both hands is mirrored: rotated +90 and flipped on y, so
                     // one mesh serves the left hand. A separate left prefab gets -90 with no flip.
                     localRot.eulerAngles = new Vector3(0, 0, (handLeftSpot.Prefab == handRightSpot.Prefab) ? 1 * 90 : -1 * 90);
-                    tP.transform.localRotation = localRot;
+                    spawnedObject.transform.localRotation = localRot;
                     if (handLeftSpot.Prefab == handRightSpot.Prefab)
                     {
-                        tP.transform.localScale = new Vector3(handLeftSpot.Spot.transform.localScale.x, -1 * handLeftSpot.Spot.transform.localScale.y, handLeftSpot.Spot.transform.localScale.z);
+                        spawnedObject.transform.localScale = new Vector3(handLeftSpot.Spot.transform.localScale.x, -1 * handLeftSpot.Spot.transform.localScale.y, handLeftSpot.Spot.transform.localScale.z);
                     }
                 }
                 // The rest pose is stored after placement; bounces return here and face-centre
