@@ -252,12 +252,10 @@ public class MovableAccessories : MonoBehaviour
         {
             // Both hands come from one hand entry; the left and right prefabs may be the same
             // object.
-            GameObject prefL = AccesoriesDatabase.Instance.GetHand(handId).PrefabLeftHand;
-            handLeftSpot.Prefab = prefL;
+            handLeftSpot.Prefab = AccesoriesDatabase.Instance.GetHand(handId).PrefabLeftHand;
             AlignSpot(handLeftSpot.Prefab, AccesoryType.Hand, HatId.None, FaceId.None, handId);
 
-            GameObject prefR = AccesoriesDatabase.Instance.GetHand(handId).PrefabRightHand;
-            handRightSpot.Prefab = prefR;
+            handRightSpot.Prefab = AccesoriesDatabase.Instance.GetHand(handId).PrefabRightHand;
             AlignSpot(handRightSpot.Prefab, AccesoryType.Hand, HatId.None, FaceId.None, handId);
         }
     }
@@ -384,7 +382,7 @@ public class MovableAccessories : MonoBehaviour
 
                 spawnedObject = Instantiate(accessoriesList[i].Prefab, accessoriesList[i].Spot.transform, false);
                 spawnedObject.transform.localPosition = Vector3.zero;
-                spawnedObject.transform.localRotation = Quaternion.Euler(0, 0, 0);
+                spawnedObject.transform.localRotation = Quaternion.identity;
                 objectList.Add(spawnedObject);
 
                 // A freshly instantiated object always differs from the stored one, so the put-on
@@ -449,11 +447,11 @@ public class MovableAccessories : MonoBehaviour
                     Quaternion localRot = spawnedObject.transform.localRotation;
                     // A shared prefab for both hands is mirrored: rotated +90 and flipped on y, so
                     // one mesh serves the left hand. A separate left prefab gets -90 with no flip.
-                    localRot.eulerAngles = new Vector3(0, 0, (handLeftSpot.Prefab == handRightSpot.Prefab) ? 1 * 90 : -1 * 90);
+                    localRot.eulerAngles = new Vector3(0, 0, (handLeftSpot.Prefab == handRightSpot.Prefab) ? 90 : -90);
                     spawnedObject.transform.localRotation = localRot;
                     if (handLeftSpot.Prefab == handRightSpot.Prefab)
                     {
-                        spawnedObject.transform.localScale = new Vector3(handLeftSpot.Spot.transform.localScale.x, -1 * handLeftSpot.Spot.transform.localScale.y, handLeftSpot.Spot.transform.localScale.z);
+                        spawnedObject.transform.localScale = new Vector3(handLeftSpot.Spot.transform.localScale.x, -handLeftSpot.Spot.transform.localScale.y, handLeftSpot.Spot.transform.localScale.z);
                     }
                 }
                 // The rest pose is stored after placement; bounces return here and face-centre
